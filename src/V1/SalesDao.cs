@@ -114,7 +114,7 @@ namespace AlvoFen.Data.V1
             }
             else
             {
-                abstractReorder.TotalCount = 0;
+                abstractReorder.TotalRecords = 0;
             }
             return abstractReorder;
         }
@@ -142,7 +142,7 @@ namespace AlvoFen.Data.V1
             }
             else
             {
-                abstractVoidAndHold.TotalCount = 0;
+                abstractVoidAndHold.TotalRecords = 0;
             }
             return abstractVoidAndHold;
         }

@@ -1,0 +1,6 @@
+namespace AlvoFen.Common
+{
+    public abstract class BaseModel
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using AlvoFen.Entities.Contract;
+
+namespace AlvoFen.Entities.V1
+{
+    public class ReorderItems : AbstractReorderItems
+    {
+    }
+}
