@@ -17,9 +17,6 @@ namespace AlvoFen.Common.Paging
         public int Offset { get; set; }
         public int Limit { get; set; }
         public List<T> Values { get; set; } = new List<T>();
-        /// <summary>
-        /// The count before paging.
-        /// </summary>
         public long TotalRecords { get; set; }
     }
 }

@@ -10,9 +10,6 @@ namespace AlvoFen.Entities.Contract
         public string description { get; set; }
         public decimal qty { get; set; }
         public decimal amount { get; set; }
-        /// <summary>
-        /// V void, H hold.
-        /// </summary>
         public string status { get; set; }
     }
 }
