@@ -239,16 +239,17 @@ namespace AlvoFen.Stubs.SqlServer
                         {
                             continue;
                         }
-                        var types = new byte[reader.FieldCount][];
+                        var columns = reader.GetColumnSchema();
+                        var types = new byte[columns.Count][];
                         reply.Write((byte)0x81);
                         reply.Write((ushort)types.Length);
                         for (int i = 0; i < types.Length; i++)
                         {
-                            types[i] = TypeInfo(Type.GetTypeCode(reader.GetFieldType(i)), reader.GetColumnSchema()[i].NumericScale ?? 0);
+                            types[i] = TypeInfo(Type.GetTypeCode(columns[i].DataType), columns[i].NumericScale ?? 0);
                             reply.Write(0);
                             reply.Write((ushort)1);
                             reply.Write(types[i]);
-                            reply.BVarChar(reader.GetName(i));
+                            reply.BVarChar(columns[i].ColumnName);
                         }
                         long rows = 0;
                         for (; reader.Read(); rows++)
