@@ -20,6 +20,7 @@ namespace AlvoFen.Stubs.SqlServer
     public class Session
     {
         private const int PacketSize = 4096;
+        private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
 
         private readonly TcpClient client;
         private readonly Stream stream;
@@ -152,7 +153,7 @@ namespace AlvoFen.Stubs.SqlServer
             reply.Token(0xE3, () =>
             {
                 reply.Write(new byte[] { 7, 5 });
-                reply.Write(new byte[] { 0x09, 0x04, 0xD0, 0x00, 0x34 });
+                reply.Write(Collation);
                 reply.Write((byte)0);
             });
             reply.Token(0xE3, () =>
@@ -295,7 +296,7 @@ namespace AlvoFen.Stubs.SqlServer
             {
                 return new byte[] { 0x6A, 17, 38, (byte)scale };
             }
-            return type == TypeCode.DateTime ? new byte[] { 0x2A, 7 } : new byte[] { 0xE7, 0xFF, 0xFF, 0x09, 0x04, 0xD0, 0x00, 0x34 };
+            return type == TypeCode.DateTime ? new byte[] { 0x2A, 7 } : [0xE7, 0xFF, 0xFF, .. Collation];
         }
 
         private static void WriteValue(TdsWriter reply, byte[] type, object value)
