@@ -33,7 +33,7 @@ namespace AlvoFen.Data.V1
                 {
                     // Expects three result sets in order: status row, one dashboard row, then
                     // product rows.
-                    var result = connection.QueryMultiple(SQLConfig.GetDashboardData, parameters, (IDbTransaction)null, (int?)null, CommandType.StoredProcedure);
+                    var result = connection.QueryMultiple(SQLConfig.GetDashboardData, parameters, commandType: CommandType.StoredProcedure);
                     // If the first set is empty this is null and the next line throws.
                     abstractDashboard = result.Read<SuccessResult<AbstractDashboard>>().SingleOrDefault();
                     // A missing dashboard row leaves Item null, so assigning Products below
@@ -66,7 +66,7 @@ namespace AlvoFen.Data.V1
 
                 using (SqlConnection connection = new SqlConnection(ConnectionString))
                 {
-                    var result = connection.QueryMultiple(SQLConfig.GetSalesData, parameters, (IDbTransaction)null, (int?)null, CommandType.StoredProcedure);
+                    var result = connection.QueryMultiple(SQLConfig.GetSalesData, parameters, commandType: CommandType.StoredProcedure);
 
                     abstractSales = result.Read<SuccessResult<AbstractSales>>().SingleOrDefault();
                     abstractSales.Item = result.Read<Sales>().SingleOrDefault();
@@ -97,7 +97,7 @@ namespace AlvoFen.Data.V1
                 {
                     // No parameters are sent; the first result set lists suppliers and the second
                     // lists items.
-                    var result = connection.QueryMultiple(SQLConfig.GetReorderItems, parameters, (IDbTransaction)null, (int?)null, CommandType.StoredProcedure);
+                    var result = connection.QueryMultiple(SQLConfig.GetReorderItems, parameters, commandType: CommandType.StoredProcedure);
 
                     abstractReorder.Values.AddRange(result.Read<AbstractReorderItemsList>());
                     lstReorder.Values.AddRange(result.Read<ReorderItems>());
@@ -134,7 +134,7 @@ namespace AlvoFen.Data.V1
 
                 using (SqlConnection connection = new SqlConnection(ConnectionString))
                 {
-                    var result = connection.QueryMultiple(SQLConfig.GetVoidItems, parameters, (IDbTransaction)null, (int?)null, CommandType.StoredProcedure);
+                    var result = connection.QueryMultiple(SQLConfig.GetVoidItems, parameters, commandType: CommandType.StoredProcedure);
 
                     abstractVoidAndHold.Values.AddRange(result.Read<VoidAndHold>());
                     abstractVoidAndHold.TotalRecords = result.Read<long>().SingleOrDefault();

@@ -25,7 +25,7 @@ namespace AlvoFen.Data.V1
             parameters.Add("@CompanyCode", CompanyCode, DbType.String, ParameterDirection.Input);
             using (SqlConnection connection = new SqlConnection(Configurations.ConnectionString))
             {
-                var result = connection.QueryMultiple(SQLConfig.UserLogin, parameters, (IDbTransaction)null, (int?)null, CommandType.StoredProcedure);
+                var result = connection.QueryMultiple(SQLConfig.UserLogin, parameters, commandType: CommandType.StoredProcedure);
                 // If the procedure returns no status row this is null and the next line throws.
                 abstractUsers = result.Read<SuccessResult<AbstractUsers>>().SingleOrDefault();
                 abstractUsers.Item = result.Read<Users>().SingleOrDefault();
@@ -46,7 +46,7 @@ namespace AlvoFen.Data.V1
             parameters.Add("@Search", search, DbType.String, ParameterDirection.Input);
             using (SqlConnection connection = new SqlConnection(Configurations.ConnectionString))
             {
-                var result = connection.QueryMultiple(SQLConfig.UserSelectAll, parameters, (IDbTransaction)null, (int?)null, CommandType.StoredProcedure);
+                var result = connection.QueryMultiple(SQLConfig.UserSelectAll, parameters, commandType: CommandType.StoredProcedure);
 
                 abstractUsers.Values.AddRange(result.Read<Users>());
                 abstractUsers.TotalRecords = result.Read<long>().SingleOrDefault();
@@ -66,7 +66,7 @@ namespace AlvoFen.Data.V1
 
             using (SqlConnection connection = new SqlConnection(Configurations.ConnectionString))
             {
-                var result = connection.QueryMultiple(SQLConfig.UserById, parameters, (IDbTransaction)null, (int?)null, CommandType.StoredProcedure);
+                var result = connection.QueryMultiple(SQLConfig.UserById, parameters, commandType: CommandType.StoredProcedure);
                 abstractUsers = result.Read<SuccessResult<AbstractUsers>>().SingleOrDefault();
                 abstractUsers.Item = result.Read<Users>().SingleOrDefault();
             }
@@ -86,7 +86,7 @@ namespace AlvoFen.Data.V1
             }
             using (SqlConnection connection = new SqlConnection(Configurations.ConnectionString))
             {
-                var result = connection.QueryMultiple(SQLConfig.UsersUpsert, parameters, (IDbTransaction)null, (int?)null, CommandType.StoredProcedure);
+                var result = connection.QueryMultiple(SQLConfig.UsersUpsert, parameters, commandType: CommandType.StoredProcedure);
                 dboAbstractUser = result.Read<SuccessResult<AbstractUsers>>().SingleOrDefault();
                 dboAbstractUser.Item = result.Read<Users>().SingleOrDefault();
             }
