@@ -49,7 +49,7 @@ namespace AlvoFen.Data
         /// </summary>
         protected dynamic String(string value)
         {
-            if ((string.IsNullOrWhiteSpace(value)))
+            if (string.IsNullOrWhiteSpace(value))
                 return DBNull.Value;
             return value;
         }
