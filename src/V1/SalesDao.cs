@@ -105,10 +105,9 @@ namespace AlvoFen.Data.V1
                     // Items are matched to suppliers by suppcode; an item whose suppcode matches
                     // no supplier row is dropped. Each supplier scans every item, so cost grows
                     // with suppliers times items.
-                    foreach (var dateItem in abstractReorder.Values)
+                    foreach (var supplier in abstractReorder.Values)
                     {
-                        List<AbstractReorderItems> lstReorder1 = lstReorder.Values.Where(x => x.suppcode == dateItem.suppcode).ToList();
-                        dateItem.abstractReorders = lstReorder1;
+                        supplier.abstractReorders = lstReorder.Values.Where(x => x.suppcode == supplier.suppcode).ToList();
                     }
                 }
             }
