@@ -98,7 +98,7 @@ namespace AlvoFen.Data.V1
         /// </summary>
         public override bool UserDelete(int id)
         {
-            bool flag = false;
+            bool deleted = false;
 
             DynamicParameters parameters = new DynamicParameters();
             parameters.Add("@Id", id, DbType.Int32, ParameterDirection.Input);
@@ -106,9 +106,9 @@ namespace AlvoFen.Data.V1
             using (SqlConnection connection = new SqlConnection(Configurations.ConnectionString))
             {
                 var result = connection.Query<bool>(SQLConfig.UserDelete, parameters, commandType: CommandType.StoredProcedure);
-                flag = result.SingleOrDefault();
+                deleted = result.SingleOrDefault();
             }
-            return flag;
+            return deleted;
         }
     }
 }
